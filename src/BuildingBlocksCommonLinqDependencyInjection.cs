@@ -24,6 +24,7 @@ public static class BuildingBlocksCommonLinqDependencyInjection
         this IHostApplicationBuilder builder
     )
     {
+        builder.Services.AddGrpc();
         builder.Services.AddCommonLinqSqlServerExpression();
         builder.Services.AddCommonLinqExpression();
     }
